@@ -3,7 +3,7 @@ using MDL.Draw.Renderer.Preferences;
 
 namespace AlveNex
 {
-  // Used in Program.cs, by BribeNia (as its "Preferences") and by FindStructureSize.
+  // Used in Program.cs, by StructureEditor (as its "Preferences") and by FindStructureSize.
 
   /// <summary>
   /// Static constants for the display options used when rendering and editing structures.

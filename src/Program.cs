@@ -45,7 +45,7 @@ namespace AlveNex
 
       if (edit)
       {
-        var renditor = new BribeNia(mol);
+        var renditor = new StructureEditor(mol);
         Console.Out.WriteLine(DateTime.Now.ToString("s") + " AlveNex: start editing");
 
         // Event handlers connected to the Editor events must be of the

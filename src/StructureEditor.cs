@@ -12,9 +12,9 @@ namespace AlveNex
   /// <summary>
   /// This Renditor interacts with our editor.
   /// </summary>
-  class BribeNia : Renditor
+  class StructureEditor : Renditor
   {
-    public BribeNia(Molecule mol)
+    public StructureEditor(Molecule mol)
     {
       // Set before the sketch is loaded, so the editor opens ready to edit.
       EditingEnabled = true;
