@@ -93,7 +93,7 @@ namespace AlveNex
       lOutData.PngPath = System.IO.Path.Combine(basePath, fileName + "_img.png");
 
       // Both serialisations are taken from the same molecule, so the image, skc and mol agree.
-      byte[] ag = SkcWriter.GenerateSkcByteArray(mol);
+      byte[] skcBytes = SkcWriter.GenerateSkcByteArray(mol);
       string mstring = mol.MolfileString;
 
       HeadlessRenderer r = new HeadlessRenderer();
@@ -101,7 +101,7 @@ namespace AlveNex
 
       int width, height;
       FindStructureSize(mol, r.Preferences, out width, out height);
-      Bitmap img = r.PaintMolecule(ag, StructureType.Native, width, height);
+      Bitmap img = r.PaintMolecule(skcBytes, StructureType.Native, width, height);
       lOutData.Width = width;
       lOutData.Height = height;
       img.Save(lOutData.PngPath, ImageFormat.Png);
@@ -115,11 +115,11 @@ namespace AlveNex
         File.WriteAllText(path, mstring);
         lOutData.MolPath = path;
         lOutData.SkcPath = System.IO.Path.Combine(basePath, fileName + "_sketch.skc");
-        File.WriteAllBytes(lOutData.SkcPath, ag);
+        File.WriteAllBytes(lOutData.SkcPath, skcBytes);
       }
       else
       {
-        File.WriteAllBytes(path, ag);
+        File.WriteAllBytes(path, skcBytes);
         lOutData.SkcPath = path;
         lOutData.MolPath = System.IO.Path.Combine(basePath, fileName + "_molstring.mol");
         File.WriteAllText(lOutData.MolPath, mstring);
