@@ -24,7 +24,7 @@ namespace AlveNex
       return new DisplayPreferences()
       {
         ColorAtomsByType = false,
-        ImageDPI = (ImageDPI)AlveNex.Constants.DPI,
+        ImageDPI = ImgDPI,
         ScaleFit = DisplayPreferences.ScaleType.Stereo,
         HydrogenDisplayMode = HydrogenDisplayMode.Terminal
       };
